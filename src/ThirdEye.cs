@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// Flies along its own right axis and is destroyed by the first enemy hit or at the end line.
+/// </summary>
+public class ThirdEye : MonoBehaviour
+{
+    public float moveSpeed = 15f;
+    void Update()
+    {
+        transform.Translate(Vector3.right * moveSpeed * Time.deltaTime);
+    }
+    void OnTriggerEnter2D(Collider2D coll)
+    {
+        // Hits for 20 with knockback.
+        if(coll.GetComponent<Enemy>() != null)
+        {
+            coll.GetComponent<Enemy>().ExcuteDamagedAndKnockback(20f, transform, true);
+            Destroy(gameObject);
+        }
+        if(coll.CompareTag("EndLine"))
+        {
+            Destroy(gameObject);
+        }
+    }
+}
