@@ -122,6 +122,7 @@ public class GameScene
         Infestor infestor = scene.infestor = infestorObject.AddComponent<Infestor>();
         infestor.infestorSpriteR = infestorObject.AddComponent<SpriteRenderer>();
         infestor.infestorSprite = new[] { Blank("infestor_idle"), Blank("infestor_fire") };
+        infestor.infestorSpriteR.sprite = infestor.infestorSprite[0];
         infestor.parasite = Make("Parasite", 0f, 0f, active: false);
         infestor.parasite.AddComponent<Parasite>();
         infestor.coolTime = 4f;
