@@ -214,7 +214,7 @@ public class GameScene
                     + $"scarabs {UnityEngine.Object.FindObjectsOfType<Scarab>().Length}  third eyes {UnityEngine.Object.FindObjectsOfType<ThirdEye>().Length}  boxes {scene.gameManager.getBoxNumber}");
             }
         }
-        Console.WriteLine($"Done: {6 - UnityEngine.Object.FindObjectsOfType<Enemy>().Length} of 6 enemies gone, {scene.player.sumOfGoldThisRound} gold this round, "
+        Console.WriteLine($"Done: {scene.enemies.FindAll(enemy => enemy == null).Count} of {scene.enemies.Count} enemies gone, {scene.player.sumOfGoldThisRound} gold this round, "
             + $"HP {scene.gameManager.healthText.text}, game over: {scene.gameManager.gameOver}");
     }
 }
