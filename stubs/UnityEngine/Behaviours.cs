@@ -113,14 +113,11 @@ namespace UnityEngine
     {
     }
 
-    // Nothing is heard; the source keeps the clip it played last.
+    // Nothing is heard.
     public class AudioSource : Component
     {
-        public AudioClip lastPlayed;
-
         public void PlayOneShot(AudioClip clip)
         {
-            lastPlayed = clip;
         }
     }
 }
